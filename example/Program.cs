@@ -116,9 +116,11 @@ public static class Program
         for (int i = words[0] == "wait" ? int.Parse(words[1]) : 1; i > 0; i--) Engine.Frame();
         var link = photo.GetComponent<LineRenderer>();
         var paw = hand.catPaw;
-        string Shown(GameObject panel, int child) => panel.activeSelf ? panel.transform.GetChild(child).GetComponent<TMP_Text>().text : "closed";
+        var detail = manager.itemDetailPanel;
+        string Shown(GameObject panel, int child) => panel.transform.GetChild(child).GetComponent<TMP_Text>().text;
         return $"photo {photo.transform.position} matched {photo.isMatched} line {(link ? link.GetPosition(1) : "none")}"
-            + $" | detail {Shown(manager.itemDetailPanel, 2)}: {Shown(manager.itemDetailPanel, 3)} | dialogue {Shown(manager.dialoguePanel, 0)}"
+            + $" | detail {(detail.activeSelf ? Shown(detail, 2) + ": " + Shown(detail, 3) : "closed")}"
+            + $" | dialogue {(manager.dialoguePanel.activeSelf ? Shown(manager.dialoguePanel, 0) : "closed")}"
             + $" | paw {paw.position} {paw.rotation} {hand.handSpriteRenderer.sprite?.name} | depth {string.Join(" ", parallax.depthItems.Select(d => d.target.position))}";
     }
 }
