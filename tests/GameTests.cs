@@ -22,7 +22,8 @@ public class GameTests
     [Fact]
     public void ClickShowsDetailsAndNoDialogueWhileOpen()
     {
-        Assert.Contains("detail Grandpa: At the lake. | dialogue closed", Play("down 1176 540", "up 1176 540", "wait 2"));
+        Click();
+        Assert.Contains("detail Grandpa: At the lake. | dialogue closed", Play("wait 2"));
         Assert.Equal("photo", manager.itemDetailPanel.transform.GetChild(0).GetComponent<Image>().sprite.name);
     }
 
