@@ -88,6 +88,8 @@ public static class Program
         Engine.Frame();
     }
 
+    public static LineRenderer Line() => Engine.objects.Find(o => o.name == "Line")?.GetComponent<LineRenderer>();
+
     // `move X Y`, `down X Y`, `up X Y` in screen pixels, `close` or `wait N`; returns the state after the frames played.
     public static string Play(string line)
     {
@@ -114,7 +116,7 @@ public static class Program
             }
         }
         for (int i = words[0] == "wait" ? int.Parse(words[1]) : 1; i > 0; i--) Engine.Frame();
-        var link = photo.GetComponent<LineRenderer>();
+        var link = Line();
         var paw = hand.catPaw;
         var detail = manager.itemDetailPanel;
         string Shown(GameObject panel, int child) => panel.transform.GetChild(child).GetComponent<TMP_Text>().text;

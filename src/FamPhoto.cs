@@ -128,8 +128,8 @@ public class FamPhoto : MonoBehaviour, IPointerClickHandler, IPointerMoveHandler
                     isMatched = true;
                     targetTransform = collider.transform;
 
-                        gameObject.AddComponent<LineRenderer>();
-                        lineRenderer = gameObject.GetComponent<LineRenderer>();
+                        // Own object: the sprite renderer allows no second renderer.
+                        lineRenderer = new GameObject("Line").AddComponent<LineRenderer>();
                         lineRenderer.SetPosition(0, transform.position);
                         lineRenderer.SetPosition(1, targetTransform.position);
 

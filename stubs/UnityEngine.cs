@@ -35,6 +35,7 @@ public class GameObject : Object
     public T AddComponent<T>() where T : Component, new()
     {
         var component = new T { gameObject = this, name = name };
+        if (component is Renderer && GetComponent<Renderer>()) return null; // one renderer per object
         components.Add(component);
         Engine.Call(component, "Awake");
         return component;
@@ -228,7 +229,9 @@ public class Camera : Behaviour
 
 public class Sprite : Object { }
 
-public class SpriteRenderer : Component { public Sprite sprite; }
+public class Renderer : Component { }
+
+public class SpriteRenderer : Renderer { public Sprite sprite; }
 
 public class Shader : Object { public static Shader Find(string name) => new() { name = name }; }
 
@@ -237,7 +240,7 @@ public class Material : Object
     public Material(Shader shader) { }
 }
 
-public class LineRenderer : Component
+public class LineRenderer : Renderer
 {
     Vector3[] points = new Vector3[2];
     public Material[] materials;

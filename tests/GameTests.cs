@@ -61,7 +61,7 @@ public class GameTests
         Drop(1392, 324);
         Assert.True(Program.photo.isMatched && pairedItem.isMatched);
         Assert.False(manager.MatchItem(1, 11));
-        var line = Program.photo.GetComponent<LineRenderer>();
+        var line = Line();
         Assert.Equal(Color.red, line.endColor);
         pairedItem.transform.position = new Vector3(3, -3);
         Play("wait 1");
