@@ -115,14 +115,14 @@ public class FamPhoto : MonoBehaviour, IPointerClickHandler, IPointerMoveHandler
             }
 
             Collider2D[] colliders = Physics2D.OverlapBoxAll(transform.position, transform.localScale / 2, 0);
-            bool isMachted = false;
+            bool foundMatch = false;
             DragItem matchItem = null;
             foreach (Collider2D collider in colliders)
             {
                 Debug.Log("Overlapping with: " + collider.name + " on layer: " + LayerMask.LayerToName(collider.gameObject.layer));
                 if (collider.GetComponent<DragItem>() != null && collider.GetComponent<DragItem>() != this && ActionSceneManager.Instance.MatchItem(itemID, collider.GetComponent<DragItem>().itemID) && !collider.GetComponent<DragItem>().isMatched)
                 {
-                    isMachted = true;
+                    foundMatch = true;
                     matchItem = collider.GetComponent<DragItem>();
                     matchItem.isMatched = true;
                     isMatched = true;
@@ -144,7 +144,7 @@ public class FamPhoto : MonoBehaviour, IPointerClickHandler, IPointerMoveHandler
                 }
             }
 
-            if (!isMachted)
+            if (!foundMatch)
             {
                 // Only the photo's own collider overlaps, so it snaps to the nearest grid cell,
                 // clamped to x -7..13 and y -9..8; otherwise it returns to its last position.
