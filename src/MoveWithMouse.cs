@@ -11,7 +11,7 @@ public class MoveWithMouse : MonoBehaviour
         public bool swapXY = false;
 
         [HideInInspector]
-        public Vector3 OrigionPos;
+        public Vector3 originPos;
     }
 
     public List<Depth2DItem> depthItems;
@@ -22,7 +22,7 @@ public class MoveWithMouse : MonoBehaviour
         // overwritten.
         foreach (var item in depthItems)
         {
-            item.OrigionPos = item.target.position;
+            item.originPos = item.target.position;
         }
     }
 
@@ -42,7 +42,7 @@ public class MoveWithMouse : MonoBehaviour
             // The target is placed at its start position plus the mouse world position scaled by
             // depthFactor. A factor of 0 keeps it fixed, and a negative factor moves it against
             // the mouse.
-            item.target.position = mousePos * item.depthFactor + item.OrigionPos;
+            item.target.position = mousePos * item.depthFactor + item.originPos;
         }
     }
 }
