@@ -162,8 +162,6 @@ public class FamPhoto : MonoBehaviour, IPointerClickHandler, IPointerMoveHandler
             {
                 Debug.Log("Items matched!");
                 ActionSceneManager.Instance.Solved(itemID, matchItem.itemID);
-                if(itemID < matchItem.itemID){
-                }
                 
             }
         }else{
